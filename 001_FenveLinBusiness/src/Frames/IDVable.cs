@@ -1,0 +1,6 @@
+namespace FenveLin.Business.Frames
+{
+    public interface IDVable<T>
+    {
+    }
+}

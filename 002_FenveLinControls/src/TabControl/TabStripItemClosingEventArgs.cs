@@ -1,0 +1,8 @@
+using System;
+
+namespace FenveLin.Controls.TabControl
+{
+    public class TabStripItemClosingEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace FenveLin.QuestionLibrary.Common
+{
+    public enum Enumeration
+    {
+        Initialize,
+        Descending,
+        Ascending,
+        SelectQuestion
+    }
+}
