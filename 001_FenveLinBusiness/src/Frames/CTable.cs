@@ -104,7 +104,7 @@ namespace FenveLin.Business.Frames
                             {
                                 strCol = (strPropertyName.ToString() + "="
                                     + (obj != null ? "'"
-                                    + obj.ToString().UnEscapeDataString().Replace("'", "''") + "'" + "," : "NULL"));
+                                    + obj.ToString().UnEscapeDataString().Replace("'", "''") + "'" + "," : "NULL,"));
                                 strBSQL.Append(strCol);
                             }
                             else
@@ -120,7 +120,7 @@ namespace FenveLin.Business.Frames
                             if (blIsRecordExist)
                             {
                                 strCol = (strPropertyName.ToString() + "="
-                                    + (obj == null ? "NULL"
+                                    + (obj == null ? "NULL,"
                                     : ("'" + obj.ToString().StringBoolToInt() + "'" + ",")));
                                 strBSQL.Append(strCol);
                             }
@@ -136,7 +136,7 @@ namespace FenveLin.Business.Frames
                             if (blIsRecordExist)
                             {
                                 strCol = (strPropertyName.ToString() + "="
-                                    + (obj != null ? obj.ToString() + "," : "NULL"));
+                                    + (obj != null ? obj.ToString() + "," : "NULL,"));
                                 strBSQL.Append(strCol);
                             }
                             else
@@ -159,20 +159,20 @@ namespace FenveLin.Business.Frames
                                 {
 
                                     strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? "'" + obj.ToString() + "'" + "," : "NULL");
+                                        + (obj != null ? "'" + obj.ToString() + "'" + "," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
                                 if (modelPros[i].PropertyType.FullName.IndexOf("System.Int32") >= 0)
                                 {
                                     strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? obj.ToString() + "," : "NULL");
+                                        + (obj != null ? obj.ToString() + "," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
                                 if (modelPros[i].PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
                                     strCol = strPropertyName.ToString() + "="
                                         + (obj != null ? obj.ToString().StringToBoolean().ToString() + ","
-                                        : "NULL");
+                                        : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
 
@@ -279,7 +279,7 @@ namespace FenveLin.Business.Frames
                             {
                                 strCol = (strPropertyName.ToString() + "="
                                     + (obj != null ? "'"
-                                    + obj.ToString().UnEscapeDataString().Replace("'", "''") + "'" + "," : "NULL"));
+                                    + obj.ToString().UnEscapeDataString().Replace("'", "''") + "'" + "," : "NULL,"));
                                 strBSQL.Append(strCol);
                             }
                             else
@@ -295,7 +295,7 @@ namespace FenveLin.Business.Frames
                             if (blIsRecordExist)
                             {
                                 strCol = (strPropertyName.ToString() + "="
-                                    + (obj == null ? "NULL"
+                                    + (obj == null ? "NULL,"
                                     : ("'" + obj.ToString().StringBoolToInt() + "'" + ",")));
                                 strBSQL.Append(strCol);
                             }
@@ -311,7 +311,7 @@ namespace FenveLin.Business.Frames
                             if (blIsRecordExist)
                             {
                                 strCol = (strPropertyName.ToString() + "="
-                                    + (obj != null ? obj.ToString() + "," : "NULL"));
+                                    + (obj != null ? obj.ToString() + "," : "NULL,"));
                                 strBSQL.Append(strCol);
                             }
                             else
@@ -324,57 +324,57 @@ namespace FenveLin.Business.Frames
                         default:
                             if (blIsRecordExist)
                             {
-                                if (modelPros.PropertyType.FullName.IndexOf("System.DateTime") > 0)
+                                if (modelPros.PropertyType.FullName.IndexOf("System.DateTime") >= 0)
                                 {
 
                                     strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? "'" + (obj.ToString().StringToDatetime()) + "'," : "NULL");
+                                        + (obj != null ? "'" + (obj.ToString().StringToDatetime()) + "'," : "NULL,");
                                     strBSQL.Append(strCol);
 
                                 }
-                                if (modelPros.PropertyType.FullName.IndexOf("System.Guid") > 0)
+                                if (modelPros.PropertyType.FullName.IndexOf("System.Guid") >= 0)
                                 {
 
                                     strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? "'" + obj.ToString() + "'" + "," : "NULL");
+                                        + (obj != null ? "'" + obj.ToString() + "'" + "," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
-                                if (modelPros.PropertyType.FullName.IndexOf("System.Int32") > 0)
+                                if (modelPros.PropertyType.FullName.IndexOf("System.Int32") >= 0)
                                 {
                                     strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? obj.ToString() + "," : "NULL");
+                                        + (obj != null ? obj.ToString() + "," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
-                                if (modelPros.PropertyType.FullName.IndexOf("System.Boolean") > 0)
+                                if (modelPros.PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
                                     strCol = strPropertyName.ToString() + "="
                                         + (obj != null ? obj.ToString().StringToBoolean().ToString() + ","
-                                        : "NULL");
+                                        : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
 
                             }
                             else
                             {
-                                if (modelPros.PropertyType.FullName.IndexOf("System.DateTime") > 0)
+                                if (modelPros.PropertyType.FullName.IndexOf("System.DateTime") >= 0)
                                 {
                                     strCol = (obj != null ? "'" + obj.ToString() + "'" : "NULL");
                                     strBSQL.Append(strCol + ",");
                                     strBColName.Append(strPropertyName + ",");
                                 }
-                                if (modelPros.PropertyType.FullName.IndexOf("System.Guid") > 0)
+                                if (modelPros.PropertyType.FullName.IndexOf("System.Guid") >= 0)
                                 {
                                     strCol = obj != null ? "'" + obj.ToString() + "'" : "NULL";
                                     strBSQL.Append(strCol + ",");
                                     strBColName.Append(strPropertyName + ",");
                                 }
-                                if (modelPros.PropertyType.FullName.IndexOf("System.Int32") > 0)
+                                if (modelPros.PropertyType.FullName.IndexOf("System.Int32") >= 0)
                                 {
                                     strCol = obj != null ? obj.ToString() : "NULL";
                                     strBSQL.Append(strCol + ",");
                                     strBColName.Append(strPropertyName + ",");
                                 }
-                                if (modelPros.PropertyType.FullName.IndexOf("System.Boolean") > 0)
+                                if (modelPros.PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
                                     strCol = obj != null ? obj.ToString() : "NULL";
                                     strBSQL.Append(strCol + ",");

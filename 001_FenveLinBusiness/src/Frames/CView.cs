@@ -84,6 +84,10 @@ namespace FenveLin.Business.Frames
                 }
                 sType = pInfo.PropertyType.Name;
 
+                if (dt.Columns[pName] == null)
+                {
+                    continue;
+                }
                 if (dt.Rows[0][pName] == null)
                 {
                     pInfo.SetValue(objectUnit, null, null);
