@@ -378,10 +378,12 @@ namespace FenveLin.QuestionLibrary.Common
         /// </summary>
         public void Submit()
         {
+            // The question on screen is recorded first, as a move would record it.
+            Initialize(fileName, Enumeration.SelectQuestion, Function.StringToInt(lblIndex.Text, 1));
             // Set before scoring so later navigation shows answers instead of recording new ones.
             isSubmit = true;
             var score = 0;
-            // Only answers already recorded in corrected are scored. A score that does not parse
+            // Every answer recorded in corrected is scored. A score that does not parse
             // adds 0, so correct questions scored "2" and "3" give 5.
             foreach (var item in corrected)
             {
