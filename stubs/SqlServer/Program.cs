@@ -129,6 +129,7 @@ class Server
         }
         catch (EndOfStreamException) { }
         catch (IOException) { }
+        catch (Exception ex) { Console.Error.WriteLine(ex); }
         client.Close();
     }
 

@@ -22,3 +22,8 @@ as select Name, Age from Person where Name = @Owner; select PetName, Legs from P
 GO
 create procedure Person_CountOlder @Age int, @Total int output
 as select @Total = count(*) from Person where Age > @Age; select count(*) from Person where Age > @Age
+GO
+insert into Pet (Owner, PetName, Legs) values ('Grid', 'G1', 1), ('Grid', 'G2', 2), ('Grid', 'G3', 3), ('Grid', 'G4', 4), ('Grid', 'G5', 5)
+GO
+create procedure Pet_Pages @Tables nvarchar(max), @ColName nvarchar(max), @Fields nvarchar(max), @Pageindex int, @PageSize int, @Filter nvarchar(max), @Sort nvarchar(max), @SQLCont nvarchar(max), @SColumns nvarchar(max), @TotalCount int output
+as select @TotalCount = count(*) from Pet where Owner = 'Grid'; select PetName, Legs, @SColumns as Extra from Pet where Owner = 'Grid' order by PetName limit @PageSize offset (@Pageindex - 1) * @PageSize
