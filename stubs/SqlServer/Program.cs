@@ -118,7 +118,7 @@ class Server
                     {
                         case 0x12: w.Raw(new byte[] { 0, 0, 0x0B, 0, 6, 1, 0, 0x11, 0, 1, 0xFF, 0x10, 0, 3, 0xE8, 0, 0, 2 }); break;
                         case 0x10: w.Login("FenveLin"); break;
-                        case 0x01: RunBatch(Encoding.Unicode.GetString(payload, AllHeaders(payload), payload.Length - AllHeaders(payload)), w); break;
+                        case 0x01: RunBatch(Encoding.Unicode.GetString(payload.AsSpan(AllHeaders(payload))), w); break;
                         case 0x03: RunRpc(payload, w); break;
                         case 0x06: w.Done(0xFD, 0x20, 0, 0); break;
                         default: w.Done(0xFD, 0, 0, 0); break;
@@ -161,6 +161,12 @@ class Server
 
     static int AllHeaders(byte[] p) => BitConverter.ToInt32(p, 0);
 
+    // [db].[schema].[name] or name: the procedure's own name
+    static string ProcName(string name) => name.Replace("[", "").Replace("]", "").Split('.').Last();
+
+    // T-SQL allows "delete T where ..." without FROM
+    static string WithDeleteFrom(string sql) => Regex.Replace(sql, @"^(\s*delete)\s+(?!from\b)", "$1 from ", RegexOptions.IgnoreCase);
+
     public void RunBatch(string sql, TdsWriter w)
     {
         var m = Regex.Match(sql, @"^\s*create\s+proc(edure)?\s+([\w\.\[\]]+)\s*(.*?)\s+as\s+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
@@ -168,14 +174,12 @@ class Server
         {
             if (m.Success)
             {
-                procs[m.Groups[2].Value.Replace("[", "").Replace("]", "").Split('.').Last()] =
+                procs[ProcName(m.Groups[2].Value)] =
                     new Proc { Params = ParseParams(m.Groups[3].Value.Trim().TrimStart('(').TrimEnd(')')), Body = m.Groups[4].Value };
                 w.Done(0xFD, 0, 0, 0);
                 return;
             }
-            // T-SQL allows "delete T where ..." without FROM
-            sql = Regex.Replace(sql, @"^(\s*delete)\s+(?!from\b)", "$1 from ", RegexOptions.IgnoreCase);
-            long count = Execute(sql, new(), w, 0xFD, out _);
+            long count = Execute(WithDeleteFrom(sql), new(), w, 0xFD, out _);
             w.Done(0xFD, count >= 0 ? 0x10 : 0, 0, Math.Max(count, 0));
         }
         catch (Exception ex) { w.Fail(ex.Message); }
@@ -329,7 +333,7 @@ class Server
         }
         try
         {
-            string bare = name.Replace("[", "").Replace("]", "").Split('.').Last();
+            string bare = ProcName(name);
             if (bare.Equals("sp_procedure_params_100_managed", StringComparison.OrdinalIgnoreCase))
             {
                 ProcParams(args.FirstOrDefault(a => a.Name == "@procedure_name").Value as string ?? "", w);
@@ -379,8 +383,7 @@ class Server
         foreach (string st in SplitStatements(body))
         {
             var m = Regex.Match(st, @"^\s*select\s+(@\w+)\s*=\s*(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            string sql = Regex.Replace(st, @"^(\s*delete)\s+(?!from\b)", "$1 from ", RegexOptions.IgnoreCase);
-            list.Add(m.Success ? ("select " + m.Groups[2].Value, m.Groups[1].Value) : (sql, null));
+            list.Add(m.Success ? ("select " + m.Groups[2].Value, m.Groups[1].Value) : (WithDeleteFrom(st), null));
         }
         return list;
     }
@@ -415,7 +418,7 @@ class Server
             new Column { Name = "NUMERIC_SCALE", Type = "smallint" },
         };
         var rows = new List<object?[]>();
-        if (procs.TryGetValue(procName.Replace("[", "").Replace("]", "").Split('.').Last(), out Proc? proc))
+        if (procs.TryGetValue(ProcName(procName), out Proc? proc))
         {
             rows.Add(new object?[] { "@RETURN_VALUE", (short)4, (short)8, null, (short)10, (short)0 });
             foreach (var pp in proc.Params)
