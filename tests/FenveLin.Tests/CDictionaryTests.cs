@@ -5,6 +5,12 @@ using Xunit;
 
 namespace FenveLin.Tests
 {
+    public class Holder
+    {
+        public CDictionary<string, object> Values;
+        public string After;
+    }
+
     public class CDictionaryTests
     {
         static CDictionary<string, object> RoundTrip(CDictionary<string, object> dic)
@@ -30,6 +36,17 @@ namespace FenveLin.Tests
             Assert.Equal(30, back["Age"]);
             Assert.Equal("Taipei", back["City"]);
             Assert.Empty(RoundTrip(new CDictionary<string, object>()));
+
+            // as a member, followed by another member
+            XmlSerializer serializer = new XmlSerializer(typeof(Holder));
+            foreach (CDictionary<string, object> values in new[] { dic, new CDictionary<string, object>() })
+            {
+                StringWriter writer = new StringWriter();
+                serializer.Serialize(writer, new Holder { Values = values, After = "end" });
+                Holder holder = (Holder)serializer.Deserialize(new StringReader(writer.ToString()));
+                Assert.Equal(values.Count, holder.Values.Count);
+                Assert.Equal("end", holder.After);
+            }
         }
     }
 }

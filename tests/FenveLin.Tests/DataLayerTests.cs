@@ -74,6 +74,18 @@ namespace FenveLin.Tests
             Assert.Equal(new DateTime(2020, 1, 2), back.Left);
             Assert.Equal(person.Code, back.Code);
             Assert.Single(new CView<Person>(new Person()).GetDatas("Name='Save''One'", "*"));
+
+            // a null string through Save(), then null values through Save(dic), on an existing row
+            SQLDbHelper helper = new SQLDbHelper();
+            helper.funString_SQLExecuteNonQuery("insert into Pet (Owner, PetName, Legs) values ('NullPet', 'Kitty', 4)");
+            CTable<Pet> pet = new CTable<Pet>(new Pet { PetName = null, Legs = 3 }) { recordExistWhere = "Owner='NullPet'" };
+            Assert.Equal("", pet.Save());
+            Assert.Equal("1", helper.funString_SQLExecuteScalar("select count(*) from Pet where Owner='NullPet' and PetName is null and Legs = 3"));
+            CDictionary<string, object> dic = new CDictionary<string, object>();
+            dic.Add("Legs", null);
+            dic.Add("PetName", null);
+            Assert.Equal("", pet.Save(dic));
+            Assert.Equal("1", helper.funString_SQLExecuteScalar("select count(*) from Pet where Owner='NullPet' and Legs is null"));
         }
 
         [Fact]
@@ -253,6 +265,10 @@ namespace FenveLin.Tests
             Assert.Equal(7, p.Rank);
             Assert.Equal(new DateTime(2010, 10, 10), p.Left);
             Assert.Null(p.Code);
+
+            dic = new CDictionary<string, object>();
+            dic.Add("Id", "not a guid");
+            Assert.Throws<FormatException>(() => view.SetValues(dic));
         }
 
         [Fact]
@@ -287,6 +303,28 @@ namespace FenveLin.Tests
             Assert.Equal(5, ds.Tables[1].Rows.Count);
             Assert.Equal("", helper.funString_SPExecuteNonQuery(new List<object> { "Scalar", "Scalar2" }, "Person_Rename"));
             Assert.NotNull(Load("Scalar2"));
+        }
+
+        [Fact]
+        public void SharedInstanceServesTwoThreadsAtOnce()
+        {
+            int failures = 0;
+            System.Threading.ThreadStart work = () =>
+            {
+                for (int i = 0; i < 200; i++)
+                {
+                    if (SQLDbHelper.GetInstance().funString_SQLExecuteScalar("select count(*) from Pet where Owner='Grid'") != "5")
+                    {
+                        System.Threading.Interlocked.Increment(ref failures);
+                    }
+                }
+            };
+            System.Threading.Thread one = new System.Threading.Thread(work) { IsBackground = true };
+            System.Threading.Thread other = new System.Threading.Thread(work) { IsBackground = true };
+            one.Start();
+            other.Start();
+            Assert.True(one.Join(60000) && other.Join(60000), "a query hung on the shared connection");
+            Assert.Equal(0, failures);
         }
 
         [Fact]

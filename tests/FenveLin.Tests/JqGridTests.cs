@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Configuration;
+using System.Diagnostics;
+using System.Net;
 using System.Reflection;
 using System.Collections.Generic;
 using System.IO;
@@ -117,14 +119,25 @@ namespace FenveLin.Tests
         }
 
         [Fact]
-        public void HandlerFactoryHandsBackTheContextHandler()
+        public void HandlerFactoryServesTheExamplePage()
         {
-            IHttpHandlerFactory factory = new IListenRequestHandlerFactory();
-            HttpContext context = new HttpContext(new HttpRequest("Grid.ashx", "http://127.0.0.1/Grid.ashx", ""), new HttpResponse(new StringWriter()));
-            IHttpHandler handler = new DefaultHttpHandler();
-            context.Handler = handler;
-            Assert.Same(handler, factory.GetHandler(context, "GET", "/Grid.ashx", "/site/Grid.ashx"));
-            factory.ReleaseHandler(handler);
+            // examples/Web maps *.aspx to IListenRequestHandlerFactory
+            string port = ConfigurationManager.AppSettings["ExampleSitePort"];
+            ProcessStartInfo info = new ProcessStartInfo("bash", "\"" + Path.Combine(SqlServerStub.RepositoryRoot(), "tools", "serve-aspnet.sh") + "\" \""
+                + Path.Combine(SqlServerStub.RepositoryRoot(), "examples", "Web") + "\" " + port);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            Process process = Process.Start(info);
+            try
+            {
+                Assert.Contains("listening", process.StandardOutput.ReadLine());
+                Assert.Contains("Page /Default.aspx", new WebClient().DownloadString("http://127.0.0.1:" + port + "/Default.aspx"));
+            }
+            finally
+            {
+                Process.Start("kill", process.Id.ToString()).WaitForExit();
+                process.WaitForExit();
+            }
         }
     }
 }

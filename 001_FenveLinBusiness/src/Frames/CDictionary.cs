@@ -51,6 +51,7 @@ namespace FenveLin.Business.Frames
             {
                 reader.Read();
             }
+            bool wasEmptyDictionary = reader.IsEmptyElement;
             reader.ReadStartElement("dictionary");
             while (reader.NodeType != XmlNodeType.EndElement)
             {
@@ -66,6 +67,11 @@ namespace FenveLin.Business.Frames
                 reader.ReadEndElement();
                 // Whitespace is skipped so the loop test sees the next item or the end element.
                 reader.MoveToContent();
+            }
+            // The nested element is closed, then the one the serializer opened.
+            if (!wasEmptyDictionary)
+            {
+                reader.ReadEndElement();
             }
             reader.ReadEndElement();
         }

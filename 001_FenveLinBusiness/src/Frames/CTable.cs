@@ -171,7 +171,7 @@ namespace FenveLin.Business.Frames
                                 if (modelPros[i].PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
                                     strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? obj.ToString().StringToBoolean().ToString() + ","
+                                        + (obj != null ? obj.ToString().StringToBoolean().ToString().StringBoolToInt() + ","
                                         : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
@@ -199,7 +199,7 @@ namespace FenveLin.Business.Frames
                                 }
                                 if (modelPros[i].PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
-                                    strCol = obj != null ? obj.ToString() : "NULL";
+                                    strCol = obj != null ? obj.ToString().StringBoolToInt().ToString() : "NULL";
                                     strBSQL.Append(strCol + ",");
                                     strBColName.Append(strPropertyName + ",");
                                 }
@@ -348,7 +348,7 @@ namespace FenveLin.Business.Frames
                                 if (modelPros.PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
                                     strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? obj.ToString().StringToBoolean().ToString() + ","
+                                        + (obj != null ? obj.ToString().StringToBoolean().ToString().StringBoolToInt() + ","
                                         : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
@@ -376,7 +376,7 @@ namespace FenveLin.Business.Frames
                                 }
                                 if (modelPros.PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
-                                    strCol = obj != null ? obj.ToString() : "NULL";
+                                    strCol = obj != null ? obj.ToString().StringBoolToInt().ToString() : "NULL";
                                     strBSQL.Append(strCol + ",");
                                     strBColName.Append(strPropertyName + ",");
                                 }

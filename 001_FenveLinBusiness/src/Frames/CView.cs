@@ -36,7 +36,7 @@ namespace FenveLin.Business.Frames
 
         public void GetData(string condition, string cols = "*")
         {
-            if (string.IsNullOrEmpty(objectUnit.GetType().Name))
+            if (objectUnit == null)
             {
                 throw new OPException("objectUnit没有指定,可能是构造中没有传入this");
             }
@@ -88,7 +88,7 @@ namespace FenveLin.Business.Frames
                 {
                     continue;
                 }
-                if (dt.Rows[0][pName] == null)
+                if (dt.Rows[0].IsNull(pName))
                 {
                     pInfo.SetValue(objectUnit, null, null);
                 }
@@ -248,7 +248,7 @@ namespace FenveLin.Business.Frames
                     {
                         continue;
                     }
-                    if (dt.Rows[iL][pName] == null)
+                    if (dt.Rows[iL].IsNull(pName))
                     {
                         pInfo.SetValue(objItem, null, null);
                     }
@@ -341,7 +341,7 @@ namespace FenveLin.Business.Frames
                     {
                         continue;
                     }
-                    if (dt.Rows[iL][pName] == null)
+                    if (dt.Rows[iL].IsNull(pName))
                     {
                         pInfo.SetValue(objItem, null, null);
                     }
@@ -431,7 +431,7 @@ namespace FenveLin.Business.Frames
             int CurrentPage = Function.StringToInt(Function.GetRequestOrFormValue(context, "page"), 0);
             int PageSize = Function.StringToInt(Function.GetRequestOrFormValue(context, "rows"), 0);
             string SortCol = "[" + (Function.GetRequestOrFormValue(context, "sidx" ) ?? "").Replace("]", "]]") + "]";
-            string SortType = Function.GetRequestOrFormValue(context, "sord");
+            string SortType = (Function.GetRequestOrFormValue(context, "sord") ?? "").ToLower() == "desc" ? "desc" : "asc";
             bool _search = Function.StringToBoolean(Function.GetRequestOrFormValue(context, "_search"));
 
             string searchField = "";
@@ -489,7 +489,7 @@ namespace FenveLin.Business.Frames
             int CurrentPage = Function.StringToInt(Function.GetRequestOrFormValue(context, "page"), 0);
             int PageSize = Function.StringToInt(Function.GetRequestOrFormValue(context, "rows"), 0);
             string SortCol = "[" + (Function.GetRequestOrFormValue(context, "sidx") ?? "").Replace("]", "]]") + "]";
-            string SortType = Function.GetRequestOrFormValue(context, "sord");
+            string SortType = (Function.GetRequestOrFormValue(context, "sord") ?? "").ToLower() == "desc" ? "desc" : "asc";
             bool _search = Function.StringToBoolean(Function.GetRequestOrFormValue(context, "_search"));
 
             string searchField = "";
@@ -595,7 +595,7 @@ namespace FenveLin.Business.Frames
             int CurrentPage = Function.StringToInt(Function.GetRequestOrFormValue(context, "page"), 0);
             int PageSize = Function.StringToInt(Function.GetRequestOrFormValue(context, "rows"), 0);
             string SortCol = "[" + (Function.GetRequestOrFormValue(context, "sidx") ?? "").Replace("]", "]]") + "]";
-            string SortType = Function.GetRequestOrFormValue(context, "sord");
+            string SortType = (Function.GetRequestOrFormValue(context, "sord") ?? "").ToLower() == "desc" ? "desc" : "asc";
             bool _search = Function.StringToBoolean(Function.GetRequestOrFormValue(context, "_search"));
 
             string searchField = "";
@@ -748,7 +748,7 @@ namespace FenveLin.Business.Frames
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 

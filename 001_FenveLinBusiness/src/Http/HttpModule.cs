@@ -1,11 +1,12 @@
 using System;
 using System.Web;
+using System.Web.UI;
 
 namespace FenveLin.Business.Http
 {
     /// <summary>
-    /// This returns the handler already on the context and creates none, so ReleaseHandler has
-    /// nothing to release.
+    /// Compiles the requested page and hands back its instance; ReleaseHandler has nothing to
+    /// release.
     /// </summary>
     public class IListenRequestHandlerFactory : IHttpHandlerFactory
     {
@@ -13,7 +14,7 @@ namespace FenveLin.Business.Http
             string requestType, string url, string pathTranslated)
         {
             string sPage = context.Request.PhysicalPath;
-            return context.Handler;
+            return PageParser.GetCompiledPageInstance(url, sPage, context);
         }
 
         public void ReleaseHandler(IHttpHandler handler)

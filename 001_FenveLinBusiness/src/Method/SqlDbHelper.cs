@@ -14,6 +14,8 @@ namespace FenveLin.Business.Method
     /// </summary>
     public class SQLDbHelper
     {
+        // One shared instance per thread: its connection is never used by two requests at once.
+        [ThreadStatic]
         private static SQLDbHelper instance;
 
         public static SQLDbHelper GetInstance()
@@ -25,8 +27,8 @@ namespace FenveLin.Business.Method
             return instance;
         }
         /// <summary>
-        /// The key is used only by the call that creates the shared instance. Later calls get that
-        /// instance whatever key they pass.
+        /// The key is used only by the call that creates the thread's shared instance. Later calls on
+        /// that thread get that instance whatever key they pass.
         /// </summary>
         public static SQLDbHelper GetInstance(string ConfingKey)
         {
