@@ -10,9 +10,12 @@ using System.Web;
 using System.Web.Script.Serialization;
 using FenveLin.Business.Controls;
 using FenveLin.Business.Frames;
-using FenveLin.Business.Http;
 using FenveLin.Business.Method;
 using Xunit;
+
+// JqGridTests' static constructor swaps ConfigurationManager's source for a moment: no test may read
+// the configuration at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace FenveLin.Tests
 {
