@@ -211,6 +211,7 @@ namespace FenveLin.Tests
 
                 uc.fnShowanalyticDesc();
                 Assert.True(uc.Controls.Find("pnlBottom", true)[0].Visible);
+                Assert.True(uc.Controls.Find("flpOptions", true)[0].Bottom <= uc.Controls.Find("pnlBottom", true)[0].Top);
                 Assert.Equal("A", Text(uc, "lblAnswer"));
                 Assert.Equal("晴天", Text(uc, "txtanalyticDesc"));
                 uc.Initialize("submit", Enumeration.SelectQuestion, 2);

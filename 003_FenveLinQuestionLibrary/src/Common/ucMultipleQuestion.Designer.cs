@@ -180,8 +180,8 @@ namespace FenveLin.QuestionLibrary.Common
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.pnlBottom);
             this.Controls.Add(this.flpOptions);
+            this.Controls.Add(this.pnlBottom);
             this.Controls.Add(this.panel1);
             this.Name = "ucMultipleQuestion";
             this.Size = new System.Drawing.Size(637, 426);
