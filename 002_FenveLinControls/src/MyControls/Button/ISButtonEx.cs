@@ -52,5 +52,13 @@ namespace FenveLin.Controls.MyControls.Button
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                objToolTip.Dispose();
+            }
+            base.Dispose(disposing);
+        }
     }
 }

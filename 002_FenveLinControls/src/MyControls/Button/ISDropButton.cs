@@ -36,7 +36,7 @@ namespace FenveLin.Controls.MyControls.Button
             Graphics g = pevent.Graphics;
             SizeF textSize;
             //绘制边框 
-            Pen drawpen = new Pen(new SolidBrush(System.Drawing.ColorTranslator.FromHtml("#cccccc")));
+            Pen drawpen = new Pen(System.Drawing.ColorTranslator.FromHtml("#cccccc"));
             //设置边框的位置
             int paddle = 0;
             // The divider sits 20 pixels from the right edge, e.g. x = 80 on a 100-wide button.
@@ -44,7 +44,8 @@ namespace FenveLin.Controls.MyControls.Button
             g.DrawLine(drawpen, new Point(paddle, 2), new Point(paddle, this.Height - 2));
 
             //绘制下拉箭头 
-            Font symbolfont = new Font(new FontFamily("Webdings"), 9);
+            FontFamily symbolfamily = new FontFamily("Webdings");
+            Font symbolfont = new Font(symbolfamily, 9);
             textSize = pevent.Graphics.MeasureString("6", symbolfont);
 
 
@@ -58,10 +59,24 @@ namespace FenveLin.Controls.MyControls.Button
             dropleft = paddle + Convert.ToSingle((20 - textSize.Width) / 2);
             droptop = Convert.ToSingle((this.Height - textSize.Height) / 2) - 2;
 
-            g.DrawString("6", symbolfont, new SolidBrush(color), dropleft, droptop);
+            SolidBrush dropbrush = new SolidBrush(color);
+            g.DrawString("6", symbolfont, dropbrush, dropleft, droptop);
+            dropbrush.Dispose();
+            symbolfont.Dispose();
+            symbolfamily.Dispose();
+            drawpen.Dispose();
             // OnMouseUp tests against this value, so the arrow area is only known after the first
             // paint; until then DropLeft is 0 and every click counts as an arrow click.
             DropLeft = dropleft;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                cmsMain.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
 
