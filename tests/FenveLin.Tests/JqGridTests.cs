@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Configuration;
-using System.Diagnostics;
 using System.Net;
 using System.Reflection;
 using System.Collections.Generic;
@@ -126,20 +125,9 @@ namespace FenveLin.Tests
         {
             // examples/Web maps *.aspx to IListenRequestHandlerFactory
             string port = ConfigurationManager.AppSettings["ExampleSitePort"];
-            ProcessStartInfo info = new ProcessStartInfo("bash", "\"" + Path.Combine(SqlServerStub.RepositoryRoot(), "tools", "serve-aspnet.sh") + "\" \""
-                + Path.Combine(SqlServerStub.RepositoryRoot(), "examples", "Web") + "\" " + port);
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            Process process = Process.Start(info);
-            try
+            using (new AspNetSite(Path.Combine("examples", "Web"), int.Parse(port)))
             {
-                Assert.Contains("listening", process.StandardOutput.ReadLine());
                 Assert.Contains("Page /Default.aspx", new WebClient().DownloadString("http://127.0.0.1:" + port + "/Default.aspx"));
-            }
-            finally
-            {
-                Process.Start("kill", process.Id.ToString()).WaitForExit();
-                process.WaitForExit();
             }
         }
     }

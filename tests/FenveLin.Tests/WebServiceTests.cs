@@ -12,30 +12,41 @@ using Xunit;
 namespace FenveLin.Tests
 {
     /// <summary>
-    /// Serves the web-service stand-ins (stubs/WebServices) with tools/serve-aspnet.sh on the port of
-    /// the configured client endpoints, and stops them after the tests.
+    /// Serves an ASP.NET site folder of the repository with tools/serve-aspnet.sh on a port, and
+    /// stops it on Dispose.
     /// </summary>
-    public class WebServiceStubs : IDisposable
+    public class AspNetSite : IDisposable
     {
         readonly Process process;
 
-        public WebServiceStubs()
+        public AspNetSite(string folder, int port)
         {
-            ClientSection client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
             string root = SqlServerStub.RepositoryRoot();
             ProcessStartInfo info = new ProcessStartInfo("bash", "\"" + Path.Combine(root, "tools", "serve-aspnet.sh") + "\" \""
-                + Path.Combine(root, "stubs", "WebServices") + "\" " + client.Endpoints[0].Address.Port);
+                + Path.Combine(root, folder) + "\" " + port);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             process = Process.Start(info);
             string line = process.StandardOutput.ReadLine();
-            Assert.True(line != null && line.Contains("listening"), "web-service stand-ins did not start");
+            Assert.True(line != null && line.Contains("listening"), folder + " did not start");
         }
 
         public void Dispose()
         {
             Process.Start("kill", process.Id.ToString()).WaitForExit();
             process.WaitForExit();
+        }
+    }
+
+    /// <summary>
+    /// The web-service stand-ins (stubs/WebServices), served on the port of the configured client
+    /// endpoints for the tests.
+    /// </summary>
+    public class WebServiceStubs : AspNetSite
+    {
+        public WebServiceStubs()
+            : base(Path.Combine("stubs", "WebServices"), ((ClientSection)ConfigurationManager.GetSection("system.serviceModel/client")).Endpoints[0].Address.Port)
+        {
         }
     }
 
