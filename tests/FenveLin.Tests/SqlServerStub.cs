@@ -30,13 +30,22 @@ namespace FenveLin.Tests
             string dataSource = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["DataConnString"].ConnectionString).DataSource;
             string root = RepositoryRoot();
             string dll = Directory.GetFiles(Path.Combine(root, "stubs", "SqlServer", "bin"), "SqlServerStub.dll", SearchOption.AllDirectories)[0];
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + dataSource.Split(',')[1]
-                + " --init \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "schema.sql") + "\"");
+            process = StartListening("dotnet", "\"" + dll + "\" --port " + dataSource.Split(',')[1]
+                + " --init \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "schema.sql") + "\"", "SQL Server stand-in");
+        }
+
+        /// <summary>
+        /// Starts a server process and waits for the "listening" line it prints once it is ready.
+        /// </summary>
+        public static Process StartListening(string fileName, string arguments, string name)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(fileName, arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
-            process = Process.Start(info);
+            Process process = Process.Start(info);
             string line = process.StandardOutput.ReadLine();
-            Assert.True(line != null && line.Contains("listening"), "SQL Server stand-in did not start");
+            Assert.True(line != null && line.Contains("listening"), name + " did not start");
+            return process;
         }
 
         public void Dispose()

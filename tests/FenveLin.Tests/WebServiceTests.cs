@@ -22,13 +22,8 @@ namespace FenveLin.Tests
         public AspNetSite(string folder, int port)
         {
             string root = SqlServerStub.RepositoryRoot();
-            ProcessStartInfo info = new ProcessStartInfo("bash", "\"" + Path.Combine(root, "tools", "serve-aspnet.sh") + "\" \""
-                + Path.Combine(root, folder) + "\" " + port);
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            process = Process.Start(info);
-            string line = process.StandardOutput.ReadLine();
-            Assert.True(line != null && line.Contains("listening"), folder + " did not start");
+            process = SqlServerStub.StartListening("bash", "\"" + Path.Combine(root, "tools", "serve-aspnet.sh") + "\" \""
+                + Path.Combine(root, folder) + "\" " + port, folder);
         }
 
         public void Dispose()
