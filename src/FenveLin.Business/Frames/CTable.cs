@@ -12,7 +12,7 @@ namespace FenveLin.Business.Frames
         public CTable() { }
         public CTable(T objectUnit) : base(objectUnit) { }
 
-        public CTable(T objectUnit, string confingKey) : base(objectUnit, confingKey) { }
+        public CTable(T objectUnit, string configKey) : base(objectUnit, configKey) { }
 
         public string recordExistWhere { get; set; }
 

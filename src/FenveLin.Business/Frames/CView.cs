@@ -21,9 +21,9 @@ namespace FenveLin.Business.Frames
             this.objectUnit = objectUnit;
             objSQLDbHelper = new SQLDbHelper();
         }
-        public CView(T objectUnit, string confingKey)
+        public CView(T objectUnit, string configKey)
         {
-            objSQLDbHelper = new SQLDbHelper(confingKey);
+            objSQLDbHelper = new SQLDbHelper(configKey);
             this.objectUnit = objectUnit;
         }
         public Object objectUnit { set; get; }
@@ -402,8 +402,7 @@ namespace FenveLin.Business.Frames
                 }
                 tmpList.Add(objItem);
               }
-            List<T> tmpList1 = tmpList.ConvertAll<T>(z=>(T)z);
-            return tmpList1;
+            return tmpList.ConvertAll<T>(z=>(T)z);
         }
 
         public List<T> GetDatas(string sql)
@@ -476,8 +475,7 @@ namespace FenveLin.Business.Frames
             lst.Add(0);
             object TotalCount = 0;
             DataTable dt = objSQLDbHelper.funDataTable_SPExecuteNonQuery(lst, "SP_getGridPages_Spec", "TotalCount", ref TotalCount);
-            string strHtml = model.getGridData(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
-            return strHtml;
+            return model.getGridData(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
         }
 
         public string GetJsonDatasSpeclColumns(string where, string columns, string SpName, string scolumns)
@@ -535,15 +533,12 @@ namespace FenveLin.Business.Frames
             lst.Add(0);
             object TotalCount = 0;
             DataTable dt = objSQLDbHelper.funDataTable_SPExecuteNonQuery(lst, SpName, "TotalCount", ref TotalCount);
-            string strHtml = model.getGridData(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
-            return strHtml;
+            return model.getGridData(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
         }
 
         public string GetJsonDatasgetGridDataRowNumber(string where, string columns, int CurrentPage, int PageSize, string SortCol)
         {
 
-            HttpContext context = HttpContext.Current;
-            JavaScriptSerializer jsr = new JavaScriptSerializer();
             JqGridData model = new JqGridData();
 
             List<object> lst = new List<object>();
@@ -558,15 +553,12 @@ namespace FenveLin.Business.Frames
             lst.Add(0);
             object TotalCount = 0;
             DataTable dt = objSQLDbHelper.funDataTable_SPExecuteNonQuery(lst, Util.SP_GetGridPages, "TotalCount", ref TotalCount);
-            string strHtml = model.getGridDataRowNumber(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
-            return strHtml;
+            return model.getGridDataRowNumber(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
         }
 
         public string GetJsonDatasgetGridDataRowNumberSpecial(string where, string columns, int CurrentPage, int PageSize, string SortCol, string SpName, string scolumns)
         {
 
-            HttpContext context = HttpContext.Current;
-            JavaScriptSerializer jsr = new JavaScriptSerializer();
             JqGridData model = new JqGridData();
 
             List<object> lst = new List<object>();
@@ -582,8 +574,7 @@ namespace FenveLin.Business.Frames
             lst.Add(0);
             object TotalCount = 0;
             DataTable dt = objSQLDbHelper.funDataTable_SPExecuteNonQuery(lst, SpName, "TotalCount", ref TotalCount);
-            string strHtml = model.getGridDataRowNumber(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
-            return strHtml;
+            return model.getGridDataRowNumber(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
         }
 
         public string GetJsonDatas(string where, string columns, string spName)
@@ -640,8 +631,7 @@ namespace FenveLin.Business.Frames
             lst.Add(0);
             object TotalCount = 0;
             DataTable dt = objSQLDbHelper.funDataTable_SPExecuteNonQuery(lst, spName, "TotalCount", ref TotalCount);
-            string strHtml = model.getGridData(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
-            return strHtml;
+            return model.getGridData(CurrentPage, PageSize, false, "", dt, Function.StringToInt(TotalCount.ToString(), 0));
         }
 
         #region 动态设置对象的属性
@@ -653,10 +643,9 @@ namespace FenveLin.Business.Frames
                 Type type = objectUnit.GetType();
                 foreach (KeyValuePair<string, object> j in dic)
                 {
-                    PropertyInfo pInfo = type.GetProperty(j.Key.ToString());
+                    PropertyInfo pInfo = type.GetProperty(j.Key);
                     if (pInfo != null)
                     {
-                        string pName = j.Key.ToString();
                         object pValue = j.Value;
 
                         //切记分支属性之间的关系

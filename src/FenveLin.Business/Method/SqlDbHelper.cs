@@ -30,11 +30,11 @@ namespace FenveLin.Business.Method
         /// The key is used only by the call that creates the thread's shared instance. Later calls on
         /// that thread get that instance whatever key they pass.
         /// </summary>
-        public static SQLDbHelper GetInstance(string ConfingKey)
+        public static SQLDbHelper GetInstance(string ConfigKey)
         {
             if (instance == null)
             {
-                instance = new SQLDbHelper(ConfingKey);
+                instance = new SQLDbHelper(ConfigKey);
             }
             return instance;
         }
@@ -54,11 +54,11 @@ namespace FenveLin.Business.Method
             catch { }
 
         }
-        public SQLDbHelper(string ConfingKey)
+        public SQLDbHelper(string ConfigKey)
         {
             try
             {
-                strConn = ConfigurationManager.ConnectionStrings[ConfingKey].ToString();
+                strConn = ConfigurationManager.ConnectionStrings[ConfigKey].ToString();
                 conn = new SqlConnection();
                 conn.ConnectionString = strConn;
             }
