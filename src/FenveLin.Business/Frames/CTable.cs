@@ -64,8 +64,7 @@ namespace FenveLin.Business.Frames
 
             strSQL = strSQL.Substring(0, strSQL.Length - 1) ?? "";
             strSQL = strSQL + " where " + recordExistWhere;
-            string strRetrun = objSQLDbHelper.funString_SQLExecuteNonQuery(strSQL);
-            return strRetrun;
+            return objSQLDbHelper.funString_SQLExecuteNonQuery(strSQL);
         }
 
         /// <summary>
@@ -78,7 +77,7 @@ namespace FenveLin.Business.Frames
             StringBuilder strBSQL = new StringBuilder();
             StringBuilder strBColName = new StringBuilder();
 
-            string strRetrun = "";
+            string strReturn = "";
 
             Type thisType = this.objectUnit.GetType();
             PropertyInfo[] modelPros = thisType.GetProperties();
@@ -102,7 +101,7 @@ namespace FenveLin.Business.Frames
                         case "String":
                             if (blIsRecordExist)
                             {
-                                strCol = (strPropertyName.ToString() + "="
+                                strCol = (strPropertyName + "="
                                     + (obj != null ? "'"
                                     + obj.ToString().UnEscapeDataString().Replace("'", "''") + "'" + "," : "NULL,"));
                                 strBSQL.Append(strCol);
@@ -119,7 +118,7 @@ namespace FenveLin.Business.Frames
                         case "Boolean":
                             if (blIsRecordExist)
                             {
-                                strCol = (strPropertyName.ToString() + "="
+                                strCol = (strPropertyName + "="
                                     + (obj == null ? "NULL,"
                                     : ("'" + obj.ToString().StringBoolToInt() + "'" + ",")));
                                 strBSQL.Append(strCol);
@@ -135,7 +134,7 @@ namespace FenveLin.Business.Frames
                         case "Int32":
                             if (blIsRecordExist)
                             {
-                                strCol = (strPropertyName.ToString() + "="
+                                strCol = (strPropertyName + "="
                                     + (obj != null ? obj.ToString() + "," : "NULL,"));
                                 strBSQL.Append(strCol);
                             }
@@ -151,27 +150,27 @@ namespace FenveLin.Business.Frames
                             {
                                 if (modelPros[i].PropertyType.FullName.IndexOf("System.DateTime") >= 0)
                                 {
-                                    strCol = strPropertyName.ToString() + "="
+                                    strCol = strPropertyName + "="
                                         + (obj != null ? "'" + (obj.ToString().StringToDatetime()) + "'," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
                                 if (modelPros[i].PropertyType.FullName.IndexOf("System.Guid") >= 0)
                                 {
 
-                                    strCol = strPropertyName.ToString() + "="
+                                    strCol = strPropertyName + "="
                                         + (obj != null ? "'" + obj.ToString() + "'" + "," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
                                 if (modelPros[i].PropertyType.FullName.IndexOf("System.Int32") >= 0)
                                 {
-                                    strCol = strPropertyName.ToString() + "="
+                                    strCol = strPropertyName + "="
                                         + (obj != null ? obj.ToString() + "," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
                                 if (modelPros[i].PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
-                                    strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? obj.ToString().StringToBoolean().ToString().StringBoolToInt() + ","
+                                    strCol = strPropertyName + "="
+                                        + (obj != null ? obj.ToString().StringBoolToInt() + ","
                                         : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
@@ -220,12 +219,12 @@ namespace FenveLin.Business.Frames
                     //Step 1:对先前添充好的SQL语句进行修饰
                     strBSQL = strBSQL.Insert(0, "update " + objectUnit.GetType().Name + " set ");
                     //Step 2:将SQL语句链进行信息初始化
-                    strRetrun = strBSQL.ToString();
-                    strRetrun = strRetrun.Substring(0, strRetrun.Length - 1) ?? "";
-                    strRetrun = strRetrun + " where " + recordExistWhere;
+                    strReturn = strBSQL.ToString();
+                    strReturn = strReturn.Substring(0, strReturn.Length - 1) ?? "";
+                    strReturn = strReturn + " where " + recordExistWhere;
 
                     //执行SQL操作
-                    strRetrun = objSQLDbHelper.funString_SQLExecuteNonQuery(strRetrun);
+                    strReturn = objSQLDbHelper.funString_SQLExecuteNonQuery(strReturn);
                 }
                 else
                 {
@@ -235,25 +234,25 @@ namespace FenveLin.Business.Frames
                     {
                         lastBSQLInsert = lastBSQLInsert.Substring(0, lastBSQLInsert.Length - 1);
                         strBSQL = strBSQL.Insert(0, "insert into " + objectUnit.GetType().Name + "(" + lastBSQLInsert + ") VALUES (");
-                        strRetrun = strBSQL.ToString();
-                        strRetrun = strRetrun.Substring(0, strRetrun.Length - 1) + ")";
+                        strReturn = strBSQL.ToString();
+                        strReturn = strReturn.Substring(0, strReturn.Length - 1) + ")";
 
                         //执行操作
-                        strRetrun = objSQLDbHelper.funString_SQLExecuteNonQuery(strRetrun);
+                        strReturn = objSQLDbHelper.funString_SQLExecuteNonQuery(strReturn);
                     }
                 }
             }
             else
             {
-                strRetrun = "Error";
+                strReturn = "Error";
             }
-            return strRetrun;
+            return strReturn;
         }
 
         public string Save(CDictionary<string, Object> dic)
         {
             bool blIsRecordExist = this.IsRecordExist();
-            string strRetrun = "";
+            string strReturn = "";
             StringBuilder strBSQL = new StringBuilder();
             StringBuilder strBColName = new StringBuilder();
             string strSQLReturn = "";
@@ -265,7 +264,7 @@ namespace FenveLin.Business.Frames
 
             foreach (KeyValuePair<string, Object> kv in dic)
             {
-                System.Reflection.PropertyInfo modelPros = t.GetProperty(kv.Key.ToString());
+                System.Reflection.PropertyInfo modelPros = t.GetProperty(kv.Key);
                 strPropertyName = modelPros.Name;
                 Object obj = null;
                 if (strPropertyName.Substring(0, 1) != "_")
@@ -277,7 +276,7 @@ namespace FenveLin.Business.Frames
                         case "String":
                             if (blIsRecordExist)
                             {
-                                strCol = (strPropertyName.ToString() + "="
+                                strCol = (strPropertyName + "="
                                     + (obj != null ? "'"
                                     + obj.ToString().UnEscapeDataString().Replace("'", "''") + "'" + "," : "NULL,"));
                                 strBSQL.Append(strCol);
@@ -294,7 +293,7 @@ namespace FenveLin.Business.Frames
                         case "Boolean":
                             if (blIsRecordExist)
                             {
-                                strCol = (strPropertyName.ToString() + "="
+                                strCol = (strPropertyName + "="
                                     + (obj == null ? "NULL,"
                                     : ("'" + obj.ToString().StringBoolToInt() + "'" + ",")));
                                 strBSQL.Append(strCol);
@@ -310,7 +309,7 @@ namespace FenveLin.Business.Frames
                         case "Int32":
                             if (blIsRecordExist)
                             {
-                                strCol = (strPropertyName.ToString() + "="
+                                strCol = (strPropertyName + "="
                                     + (obj != null ? obj.ToString() + "," : "NULL,"));
                                 strBSQL.Append(strCol);
                             }
@@ -327,7 +326,7 @@ namespace FenveLin.Business.Frames
                                 if (modelPros.PropertyType.FullName.IndexOf("System.DateTime") >= 0)
                                 {
 
-                                    strCol = strPropertyName.ToString() + "="
+                                    strCol = strPropertyName + "="
                                         + (obj != null ? "'" + (obj.ToString().StringToDatetime()) + "'," : "NULL,");
                                     strBSQL.Append(strCol);
 
@@ -335,20 +334,20 @@ namespace FenveLin.Business.Frames
                                 if (modelPros.PropertyType.FullName.IndexOf("System.Guid") >= 0)
                                 {
 
-                                    strCol = strPropertyName.ToString() + "="
+                                    strCol = strPropertyName + "="
                                         + (obj != null ? "'" + obj.ToString() + "'" + "," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
                                 if (modelPros.PropertyType.FullName.IndexOf("System.Int32") >= 0)
                                 {
-                                    strCol = strPropertyName.ToString() + "="
+                                    strCol = strPropertyName + "="
                                         + (obj != null ? obj.ToString() + "," : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
                                 if (modelPros.PropertyType.FullName.IndexOf("System.Boolean") >= 0)
                                 {
-                                    strCol = strPropertyName.ToString() + "="
-                                        + (obj != null ? obj.ToString().StringToBoolean().ToString().StringBoolToInt() + ","
+                                    strCol = strPropertyName + "="
+                                        + (obj != null ? obj.ToString().StringBoolToInt() + ","
                                         : "NULL,");
                                     strBSQL.Append(strCol);
                                 }
@@ -395,11 +394,11 @@ namespace FenveLin.Business.Frames
                     //Step 1:对先前添充好的SQL语句进行修饰
                     strBSQL = strBSQL.Insert(0, "update " + objectUnit.GetType().Name + " set ");
                     //Step 2:将SQL语句链进行信息初始化
-                    strRetrun = strBSQL.ToString();
-                    strRetrun = strRetrun.Substring(0, strRetrun.Length - 1) ?? "";
-                    strRetrun = strRetrun + " where " + recordExistWhere;
+                    strReturn = strBSQL.ToString();
+                    strReturn = strReturn.Substring(0, strReturn.Length - 1) ?? "";
+                    strReturn = strReturn + " where " + recordExistWhere;
                     //Step 3:执行修改
-                    strSQLReturn = objSQLDbHelper.funString_SQLExecuteNonQuery(strRetrun);
+                    strSQLReturn = objSQLDbHelper.funString_SQLExecuteNonQuery(strReturn);
                 }
                 else
                 {
@@ -409,9 +408,9 @@ namespace FenveLin.Business.Frames
                     {
                         lastBSQLInsert = lastBSQLInsert.Substring(0, lastBSQLInsert.Length - 1);
                         strBSQL = strBSQL.Insert(0, "insert into " + objectUnit.GetType().Name + "(" + lastBSQLInsert + ") VALUES (");
-                        strRetrun = strBSQL.ToString();
-                        strRetrun = strRetrun.Substring(0, strRetrun.Length - 1) + ")";
-                        strSQLReturn = objSQLDbHelper.funString_SQLExecuteNonQuery(strRetrun);
+                        strReturn = strBSQL.ToString();
+                        strReturn = strReturn.Substring(0, strReturn.Length - 1) + ")";
+                        strSQLReturn = objSQLDbHelper.funString_SQLExecuteNonQuery(strReturn);
                     }
                 }
             }
@@ -424,8 +423,7 @@ namespace FenveLin.Business.Frames
 
         public string Save(string spName, Dictionary<object, object> dic)
         {
-            string strRet = objSQLDbHelper.funString_SPExecuteNonQuery(dic, spName);
-            return strRet;
+            return objSQLDbHelper.funString_SPExecuteNonQuery(dic, spName);
         }
 
         public string Save(string spName)
@@ -457,7 +455,7 @@ namespace FenveLin.Business.Frames
                             }
                             break;
                         case "Guid": //传GUID为EMPTY的检测
-                            if (thisPropertyValue.ToString() == "00000000-0000-0000-0000-000000000000")
+                            if (thisPropertyValue.ToString() == Guid.Empty.ToString())
                             {
                                 throw new OPException(strKey + "列为GUID，您没有给指定值");
                             }
@@ -470,8 +468,7 @@ namespace FenveLin.Business.Frames
                     dic.Add(strKey, thisPropertyValue);
                 }
             }
-            string strRet = objSQLDbHelper.funString_SPExecuteNonQuery(dic, spName);
-            return strRet;
+            return objSQLDbHelper.funString_SPExecuteNonQuery(dic, spName);
         }
 
 
@@ -489,32 +486,20 @@ namespace FenveLin.Business.Frames
         /// <returns>操作结果</returns>
         public string Delete(string condition)
         {
-            string strRet = "";
-            string strSQL = "";
+            string strSQL = "delete " + objectUnit.GetType().Name + " where " + condition;
 
-            strSQL = "delete " + objectUnit.GetType().Name + " where " + condition;
-
-            strRet = objSQLDbHelper.funString_SQLExecuteNonQuery(strSQL);
-
-            return strRet;
+            return objSQLDbHelper.funString_SQLExecuteNonQuery(strSQL);
         }
 
         public string Delete()
         {
-            string strRet = "";
-            string strSQL = "";
+            string strSQL = "delete " + objectUnit.GetType().Name + " where " + this.recordExistWhere;
 
-            strSQL = "delete " + objectUnit.GetType().Name + " where " + this.recordExistWhere;
-
-            strRet = objSQLDbHelper.funString_SQLExecuteNonQuery(strSQL);
-
-            return strRet;
+            return objSQLDbHelper.funString_SQLExecuteNonQuery(strSQL);
         }
         public string Delete(string spName, List<Object> lst)
         {
-            string strRet = "";
-            strRet = objSQLDbHelper.funString_SPExecuteNonQuery(lst, spName);
-            return strRet;
+            return objSQLDbHelper.funString_SPExecuteNonQuery(lst, spName);
         }
     }
 }
