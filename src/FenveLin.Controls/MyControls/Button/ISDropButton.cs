@@ -38,10 +38,10 @@ namespace FenveLin.Controls.MyControls.Button
             //绘制边框 
             Pen drawpen = new Pen(System.Drawing.ColorTranslator.FromHtml("#cccccc"));
             //设置边框的位置
-            int paddle = 0;
+            int borderleft = 0;
             // The divider sits 20 pixels from the right edge, e.g. x = 80 on a 100-wide button.
-            paddle = this.Width - 20;
-            g.DrawLine(drawpen, new Point(paddle, 2), new Point(paddle, this.Height - 2));
+            borderleft = this.Width - 20;
+            g.DrawLine(drawpen, new Point(borderleft, 2), new Point(borderleft, this.Height - 2));
 
             //绘制下拉箭头 
             FontFamily symbolfamily = new FontFamily("Webdings");
@@ -56,8 +56,8 @@ namespace FenveLin.Controls.MyControls.Button
             float droptop = 0;
             // Centres the arrow glyph in the 20-pixel area: with a glyph 12 wide on a 100-wide
             // button, left = 80 + 4 = 84.
-            dropleft = paddle + Convert.ToSingle((20 - textSize.Width) / 2);
-            droptop = Convert.ToSingle((this.Height - textSize.Height) / 2) - 2;
+            dropleft = borderleft + (20 - textSize.Width) / 2;
+            droptop = (this.Height - textSize.Height) / 2 - 2;
 
             SolidBrush dropbrush = new SolidBrush(color);
             g.DrawString("6", symbolfont, dropbrush, dropleft, droptop);
@@ -106,16 +106,16 @@ namespace FenveLin.Controls.MyControls.Button
             }
             set
             {
-                // Replaces every item; null keys or values in the input throw on ToString.
+                // Replaces every item; a null value in the input throws on ToString.
                 cmsMain.Items.Clear();
                 foreach (KeyValuePair<string, string> item in value)
                 {
                     ToolStripMenuItem mainItem = new ToolStripMenuItem();
-                    mainItem.Tag = item.Key.ToString();
+                    mainItem.Tag = item.Key;
                     mainItem.Text = item.Value.ToString();
                     // DefaultKey is only read here, so set it before MenuLists for the match to
                     // check an item.
-                    if (item.Key.ToString() == _DefaultKey)
+                    if (item.Key == _DefaultKey)
                     {
                         mainItem.Checked = true;
                     }
