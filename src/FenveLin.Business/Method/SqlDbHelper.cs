@@ -610,7 +610,6 @@ namespace FenveLin.Business.Method
             DataTable dt = null;
             try
             {
-                dt = new DataTable();
                 Open();
                 SqlCommand cmdLoad = new SqlCommand(spName, conn);
                 cmdLoad.CommandTimeout = 600;

@@ -152,10 +152,9 @@ namespace FenveLin.QuestionLibrary.Common
         /// <param name="index"></param>
         private void BindData(int index)
         {
-            QL_QuestionInfo obj = new QL_QuestionInfo();
             // The question's index field is matched as text, so it must be written like
             // int.ToString(), for example "7" rather than "07".
-            obj = list.Find(w => w.index == index.ToString());
+            QL_QuestionInfo obj = list.Find(w => w.index == index.ToString());
             if (obj == null)
                 return;
             // This text becomes the dictionary key when the user leaves this question.
